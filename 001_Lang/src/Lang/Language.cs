@@ -162,7 +162,7 @@ namespace MetaSharp.Transformation.Lang
 						var type = (Ast.TypeReference)Node.Unwrap(scope.Variables["t"]);
 						var arguments = Node.Unwrap(scope.Variables["a"]);
 
-						return Node.Wrap(new Ast.AttributeDeclaration(type, Extensions.Cast<Ast.AttributeArgument>(arguments).ToArray()));
+						return Node.Wrap(new Ast.AttributeDeclaration(type, Extensions.Cast<CodeExpression>(arguments).Select(e => new Ast.AttributeArgument(e)).ToArray()));
 					})
 				), context, stream);
 		}
@@ -386,7 +386,7 @@ namespace MetaSharp.Transformation.Lang
 						var type = (Ast.TypeReference)Node.Unwrap(scope.Variables["t"]);
 						var arguments = Node.Unwrap(scope.Variables["a"]);
 
-						return Node.Wrap(new Ast.AttributeDeclaration(type, Extensions.Cast<Ast.AttributeArgument>(arguments).ToArray()));
+						return Node.Wrap(new Ast.AttributeDeclaration(type, Extensions.Cast<CodeExpression>(arguments).Select(e => new Ast.AttributeArgument(e)).ToArray()));
 					})
 				), context, stream);
 		}

@@ -207,9 +207,7 @@ namespace MetaSharp.Tests
 			Assert.Equal("A", ((CodeTypeDeclaration)Parse("class A:\n end")).Name);
 			Assert.Equal("a", ((CodeMemberField)Parse("int a;")).Name);
 			Assert.IsType<MetaSharp.Transformation.Lang.Ast.AssignStatement>(Parse("a = b;"));
-
-			PatternContext context;
-			var expression = (CodeBinaryOperatorExpression)Parse("a * (b + c)", out context);
+			var expression = (CodeBinaryOperatorExpression)Parse("a * (b + c)");
 			Assert.Equal(CodeBinaryOperatorType.Multiply, expression.Operator);
 		}
 
@@ -239,17 +237,17 @@ namespace MetaSharp.Tests
 		}
 
 		[Fact]
-		public void ExpressionThatIsNoStatementIsReportedAfterACallStatement()
+		public void ExpressionThatIsNoStatementIsReportedInAMethodAndInAGetter()
 		{
 			PatternContext context;
-			var unit = (CodeCompileUnit)Parse("namespace N:\n class C:\n  void M():\n   Foo();\n   x + 1;\n  end\n  void N():\n  end\n end\nend", out context);
+			var unit = (CodeCompileUnit)Parse("namespace N:\n class C:\n  void M():\n   Foo();\n   x + 1;\n  end\n" +
+				"  int Count: get: x + 1; return 1; end end\n  void N():\n  end\n end\nend", out context);
 
-			var error = context.Errors[0];
-			Assert.Equal((5, 4), (error.Line, error.Column));
-			Assert.StartsWith("Only assignment, call, increment, decrement, and new object expressions", error.Message);
+			var errors = context.Errors.Where(e => e.Message.StartsWith("Only assignment, call, increment, decrement, and new object expressions"));
+			Assert.Equal(new[] { (5, 4), (7, 19) }, errors.Select(e => (e.Line, e.Column)));
 			var members = unit.Namespaces[0].Types[0].Members;
 			Assert.Equal("Foo();", CSharp(((CodeMemberMethod)members[0]).Statements[0]));
-			Assert.Equal("N", members[1].Name);
+			Assert.Equal(new[] { "M", "Count", "N" }, members.Cast<CodeTypeMember>().Select(m => m.Name));
 		}
 	}
 }

@@ -125,5 +125,6 @@ namespace MetaSharp.Transformation
 		public int End;
 		public bool Active;
 		public bool Recursed;
+		public List<Error> Errors = new List<Error>();
 	}
 }

@@ -89,11 +89,17 @@ namespace MetaSharp.Transformation
 		{
 			return (context, stream) =>
 			{
+				var errors = context.Errors.Count;
 				foreach (var pattern in patterns)
 				{
+					var tried = context.Errors.Count;
 					var result = pattern(context, stream);
 					if (!Failed(result))
+					{
+						// The alternatives that failed before this one were wrong turns: their errors go.
+						context.Errors.RemoveRange(errors, tried - errors);
 						return result;
+					}
 				}
 				return failure;
 			};
@@ -195,8 +201,9 @@ namespace MetaSharp.Transformation
 		}
 
 		/// <summary>
-		/// Memoises pattern per stream and position. A rule that calls itself first at the same
-		/// position fails there, which gives a seed; the rule then grows while its match gets longer.
+		/// Memoises pattern per stream and position, with the errors logged while it matched, which
+		/// are logged again on each reuse. A rule that calls itself first at the same position fails
+		/// there, which gives a seed; the rule then grows while its match gets longer.
 		/// </summary>
 		public static PatternMatch Rule(PatternMatch pattern, MethodInfo method)
 		{
@@ -216,8 +223,10 @@ namespace MetaSharp.Transformation
 						return failure;
 					}
 					stream.Index = memo.End;
+					context.Errors.AddRange(memo.Errors);
 					return memo.Result;
 				}
+				var errors = context.Errors.Count;
 				memo = new Memo { Active = true };
 				context.Memos[key] = memo;
 				memo.Result = pattern(context, stream);
@@ -233,6 +242,8 @@ namespace MetaSharp.Transformation
 					memo.End = stream.Index;
 				}
 				stream.Index = memo.End;
+				if (!Failed(memo.Result))
+					memo.Errors = context.Errors.GetRange(errors, context.Errors.Count - errors);
 				return memo.Result;
 			};
 		}

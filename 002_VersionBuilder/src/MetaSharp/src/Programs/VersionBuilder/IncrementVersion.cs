@@ -47,8 +47,8 @@ namespace VersionBuilder
 
 			int major = oldVersion.Major;
 			int minor = oldVersion.Minor;
-			int build = oldVersion.Build;
-			int revision = oldVersion.Revision;
+			int build = Math.Max(oldVersion.Build, 0);
+			int revision = Math.Max(oldVersion.Revision, 0);
 
 			Boolean change = false;
 

@@ -109,7 +109,7 @@ namespace MetaSharp.Tests
 			Assert.Equal(1, ((CodePrimitiveExpression)a.InitExpression).Value);
 			Assert.Equal(MemberAttributes.Private | MemberAttributes.Const, members[1].Attributes);
 
-			var typeConstructor = (CodeConstructor)members[2];
+			var typeConstructor = (CodeTypeConstructor)members[2];
 			Assert.Equal(MemberAttributes.Public | MemberAttributes.Static, typeConstructor.Attributes);
 			Assert.Equal("a = 2;", CSharp(typeConstructor.Statements[0]));
 
@@ -153,6 +153,7 @@ namespace MetaSharp.Tests
 				"for (System.Collections.IEnumerator _e_enumerator = ((System.Collections.IEnumerable)(items)).GetEnumerator(); _e_enumerator.MoveNext(); new object()) {\n" +
 				"    string e = ((string)(_e_enumerator.Current));\n}",
 				"for (; (x > 0); new object()) {\n}",
+				"for (; ; ) {\n}",
 				"if ((x == 0)) {\n    x = 1;\n}\nelse {\n    if ((x == 1)) {\n    }\n    else {\n        x = 2;\n    }\n}",
 				"try {\n    throw new Exception();\n}\ncatch (Exception ex) {\n    throw ex;\n}\ncatch (System.Exception ) {\n}\nfinally {\n    x = 5;\n}",
 				"top:\n    x = 1;",
@@ -162,6 +163,7 @@ namespace MetaSharp.Tests
 				"for (int i = 0; i < x; i += 1):\n x = i;\n end\n" +
 				"for (string e in items):\n end\n" +
 				"while (x > 0):\n end\n" +
+				"for (; ; ):\n end\n" +
 				"if (x == 0):\n x = 1;\n else if (x == 1):\n else:\n x = 2;\n end\n" +
 				"try:\n throw new Exception();\n catch (Exception ex):\n throw ex;\n catch:\n finally:\n x = 5;\n end\n" +
 				"label top: x = 1;\n goto top;").Select(s => s.Replace("\r", "")));

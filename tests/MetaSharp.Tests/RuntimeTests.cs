@@ -33,5 +33,27 @@ namespace MetaSharp.Tests
 			var error = Assert.Single(context.Errors);
 			Assert.Equal((2, 3, "Unexpected 'foo'"), (error.Line, error.Column, error.Message));
 		}
+
+		private class OptionalArrow : Parser
+		{
+			public int Calls;
+
+			public OptionalArrow()
+			{
+				Add(Pattern.And(new PatternMatch(Identifier), Pattern.Value("->"), new PatternMatch(Identifier), Pattern.Value("+"), new PatternMatch(Identifier)));
+			}
+
+			// Stops after a hundred calls, so that a tokenizer that does not move on fails instead of hanging.
+			public override INode CustomTokens(PatternContext context, IStream stream)
+			{
+				return ++Calls > 100 ? new Fail() : Pattern.ZeroOrOne(Pattern.And(Pattern.Value('-'), Pattern.Value('>')))(context, stream);
+			}
+		}
+
+		[Fact]
+		public void ACustomTokenThatMatchesNothingReadsOneCharacter()
+		{
+			Assert.NotNull(new OptionalArrow().Transform("a->b+c", new PatternContext()));
+		}
 	}
 }

@@ -445,7 +445,7 @@ namespace MetaSharp.Transformation.Lang
 					{
 						var attributes = Node.Unwrap(scope.Variables["att"]);
 						var statements = Node.Unwrap(scope.Variables["s"]);
-						CodeConstructor type = new Ast.Constructor();
+						CodeTypeConstructor type = new Ast.TypeConstructor();
 
 						type.Attributes = MemberAttributes.Public | MemberAttributes.Static;
 						type.CustomAttributes.AddRange(Extensions.Cast<CodeAttributeDeclaration>(attributes).ToArray());

@@ -129,7 +129,7 @@ namespace MetaSharp.Transformation
 				{
 					characters.Index = start;
 					var match = custom();
-					i = Pattern.Failed(match) ? start + 1 : characters.Index;
+					i = Pattern.Failed(match) || characters.Index == start ? start + 1 : characters.Index;
 					token = new Token(TokenKind.Other, text.Substring(start, i - start), null);
 				}
 				tokens.Add(token);

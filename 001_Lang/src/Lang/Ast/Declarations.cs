@@ -72,6 +72,10 @@ namespace MetaSharp.Transformation.Lang.Ast
 	{
 	}
 
+	public class TypeConstructor : CodeTypeConstructor, INode
+	{
+	}
+
 	public class ParameterDeclarationExpression : CodeParameterDeclarationExpression, INode
 	{
 		public ParameterDeclarationExpression(TypeReference type, string name)

@@ -29,9 +29,10 @@ namespace MetaSharp.Transformation.Lang.Ast
 
 	public class IterationStatement : CodeIterationStatement, INode
 	{
-		// CodeDom's generators need an init statement (a while has none): an empty one prints nothing.
+		// CodeDom's generators need all three parts (a while has no init, a for may leave any out): an empty one prints nothing.
 		public IterationStatement(CodeStatement initStatement, CodeExpression testExpression, CodeStatement incrementStatement, CodeStatement[] statements)
-			: base(initStatement ?? new CodeExpressionStatement(new CodeSnippetExpression()), testExpression, incrementStatement, statements)
+			: base(initStatement ?? new CodeExpressionStatement(new CodeSnippetExpression()), testExpression ?? new CodeSnippetExpression(),
+				incrementStatement ?? new CodeExpressionStatement(new CodeSnippetExpression()), statements)
 		{
 		}
 	}

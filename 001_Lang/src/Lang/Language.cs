@@ -289,8 +289,8 @@ namespace MetaSharp.Transformation.Lang
 							new Ast.TypeReference(typeof(System.CodeDom.Compiler.GeneratedCodeAttribute)),
 							new Ast.AttributeArgument[]
 							{
-								new Ast.AttributeArgument((CodeExpression)new CodePrimitiveExpression("MetaSharp")),
-								new Ast.AttributeArgument((CodeExpression)new CodePrimitiveExpression(System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString()))
+								new Ast.AttributeArgument(new CodePrimitiveExpression("MetaSharp")),
+								new Ast.AttributeArgument(new CodePrimitiveExpression(System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString()))
 							}
 						);
 
@@ -819,7 +819,7 @@ namespace MetaSharp.Transformation.Lang
 							property.Attributes = property.Attributes | (MemberAttributes)options;
 
 						property.CustomAttributes.AddRange(Extensions.Cast<CodeAttributeDeclaration>(attributes).ToArray());
-						property.Type = (CodeTypeReference)type;
+						property.Type = type;
 						property.Name = name;
 
 						property.GetStatements.AddRange(Extensions.Cast<CodeStatement>(gs[0]).ToArray());
@@ -891,7 +891,7 @@ namespace MetaSharp.Transformation.Lang
 
 						var retval = new Nodes();
 						var pri = "__" + name;
-						retval.Add((INode)new Ast.Field(type, pri));
+						retval.Add(new Ast.Field(type, pri));
 
 						var property = new Ast.Property();
 
@@ -904,12 +904,12 @@ namespace MetaSharp.Transformation.Lang
 							property.Attributes = property.Attributes | (MemberAttributes)options;
 
 						property.CustomAttributes.AddRange(Extensions.Cast<CodeAttributeDeclaration>(attributes).ToArray());
-						property.Type = (CodeTypeReference)type;
+						property.Type = type;
 						property.Name = name;
 
 						property.GetStatements.Add(new Ast.ReturnStatement(new Ast.ReferenceExpression(pri)));
 						property.SetStatements.Add(new Ast.AssignStatement(new Ast.ReferenceExpression(pri), new Ast.PropertySetValueReferenceExpression()));
-						retval.Add((INode)property);
+						retval.Add(property);
 						return Node.Wrap(retval);
 					})
 				), context, stream);
@@ -1105,7 +1105,7 @@ namespace MetaSharp.Transformation.Lang
 								}
 								else
 								{
-									typeParameter.Constraints.Add((CodeTypeReference)(Ast.TypeReference)c);
+									typeParameter.Constraints.Add((Ast.TypeReference)c);
 								}
 							}
 						}
@@ -1352,7 +1352,7 @@ namespace MetaSharp.Transformation.Lang
 						var increment = (CodeStatement)Node.Unwrap(scope.Variables["increment"]);
 						var statements = Node.Unwrap(scope.Variables["statements"]);
 
-						return Node.Wrap(new Ast.IterationStatement((CodeStatement)init, test, increment, Extensions.Cast<CodeStatement>(statements).ToArray()));
+						return Node.Wrap(new Ast.IterationStatement(init, test, increment, Extensions.Cast<CodeStatement>(statements).ToArray()));
 					})
 				), context, stream);
 		}
@@ -1451,7 +1451,7 @@ namespace MetaSharp.Transformation.Lang
 						var condition = (CodeExpression)Node.Unwrap(scope.Variables["condition"]);
 						var statements = Node.Unwrap(scope.Variables["statements"]);
 
-						return Node.Wrap(new Ast.IterationStatement((CodeStatement)null, condition,
+						return Node.Wrap(new Ast.IterationStatement(null, condition,
 							new Ast.ExpressionStatement(new Ast.NewExpression(typeof(object), new CodeExpression[0])),
 							Extensions.Cast<CodeStatement>(statements).ToArray()));
 					})
@@ -1583,7 +1583,7 @@ namespace MetaSharp.Transformation.Lang
 						var retval = new Nodes();
 
 						foreach (Ast.ParameterDeclarationExpression param in (IEnumerable)parameters)
-							retval.Add((INode)new Ast.CatchClause(param.Name, param.Type, Extensions.Cast<CodeStatement>(statements).ToArray()));
+							retval.Add(new Ast.CatchClause(param.Name, param.Type, Extensions.Cast<CodeStatement>(statements).ToArray()));
 
 						return Node.Wrap(retval);
 					})
@@ -1625,7 +1625,7 @@ namespace MetaSharp.Transformation.Lang
 					{
 						var statements = Node.Unwrap(scope.Variables["statements"]);
 
-						return Node.Wrap(new Ast.CatchClause((string)null, (CodeTypeReference)null, Extensions.Cast<CodeStatement>(statements).ToArray()));
+						return Node.Wrap(new Ast.CatchClause(null, null, Extensions.Cast<CodeStatement>(statements).ToArray()));
 					})
 				), context, stream);
 		}
@@ -1833,7 +1833,7 @@ namespace MetaSharp.Transformation.Lang
 
 							return Node.Wrap(new Ast.BinaryOperatorExpression
 							(
-								new Ast.BinaryOperatorExpression(expression, CodeBinaryOperatorType.IdentityInequality, new Ast.PrimitiveExpression((object)null)),
+								new Ast.BinaryOperatorExpression(expression, CodeBinaryOperatorType.IdentityInequality, new Ast.PrimitiveExpression(null)),
 								CodeBinaryOperatorType.BooleanAnd,
 								new Ast.MethodInvokeExpression(new Ast.TypeOfExpression(type), "IsAssignableFrom",
 									new CodeExpression[] { new Ast.MethodInvokeExpression(expression, "GetType", new CodeExpression[0]) })
@@ -1992,7 +1992,7 @@ namespace MetaSharp.Transformation.Lang
 							var parameters = Node.Unwrap(scope.Variables["e"]);
 
 							return Node.Wrap(new Ast.MethodInvokeExpression(
-								(CodeMethodReferenceExpression)new Ast.MethodReferenceExpression(method.TargetObject, method.PropertyName, Extensions.Cast<CodeTypeReference>(typeArguments).ToArray()),
+								new Ast.MethodReferenceExpression(method.TargetObject, method.PropertyName, Extensions.Cast<CodeTypeReference>(typeArguments).ToArray()),
 								Extensions.Cast<CodeExpression>(parameters).ToArray()));
 						})
 					),
@@ -2108,7 +2108,7 @@ namespace MetaSharp.Transformation.Lang
 
 						if (direction != null)
 							return Node.Wrap(new Ast.DirectionExpression((FieldDirection)direction, (CodeExpression)expression));
-						return Node.Wrap((INode)expression);
+						return Node.Wrap(expression);
 					})
 				), context, stream);
 		}
@@ -2141,7 +2141,7 @@ namespace MetaSharp.Transformation.Lang
 		public virtual INode NullExpression(PatternContext context, IStream stream)
 		{
 			return Cached(ref _NullExpression, "NullExpression", () =>
-				Pattern.Projection(new PatternMatch(this.Null), new Projection(scope => Node.Wrap(new Ast.PrimitiveExpression((object)null)))), context, stream);
+				Pattern.Projection(new PatternMatch(this.Null), new Projection(scope => Node.Wrap(new Ast.PrimitiveExpression(null)))), context, stream);
 		}
 
 		public virtual INode PrimitiveExpression(PatternContext context, IStream stream)

@@ -445,13 +445,13 @@ namespace MetaSharp.Transformation.Lang
 					{
 						var attributes = Node.Unwrap(scope.Variables["att"]);
 						var statements = Node.Unwrap(scope.Variables["s"]);
-						CodeTypeConstructor type = new Ast.TypeConstructor();
+						var constructor = new Ast.TypeConstructor();
 
-						type.Attributes = MemberAttributes.Public | MemberAttributes.Static;
-						type.CustomAttributes.AddRange(Extensions.Cast<CodeAttributeDeclaration>(attributes).ToArray());
-						type.Statements.AddRange(Extensions.Cast<CodeStatement>(statements).ToArray());
+						constructor.Attributes = MemberAttributes.Public | MemberAttributes.Static;
+						constructor.CustomAttributes.AddRange(Extensions.Cast<CodeAttributeDeclaration>(attributes).ToArray());
+						constructor.Statements.AddRange(Extensions.Cast<CodeStatement>(statements).ToArray());
 
-						return Node.Wrap(type);
+						return Node.Wrap(constructor);
 					})
 				), context, stream);
 		}
@@ -498,21 +498,21 @@ namespace MetaSharp.Transformation.Lang
 						var chainArgs = Node.Unwrap(scope.Variables["chainArgs"]);
 						var statements = Node.Unwrap(scope.Variables["statements"]);
 
-						var type = new Ast.Constructor();
+						var constructor = new Ast.Constructor();
 
-						type.Attributes = MemberAttributes.Public;
+						constructor.Attributes = MemberAttributes.Public;
 
 						if (access != null)
-							type.Attributes = (MemberAttributes)access;
+							constructor.Attributes = (MemberAttributes)access;
 						else
-							type.Attributes = MemberAttributes.Public;
+							constructor.Attributes = MemberAttributes.Public;
 
-						type.CustomAttributes.AddRange(Extensions.Cast<CodeAttributeDeclaration>(attributes).ToArray());
-						type.Parameters.AddRange(Extensions.Cast<CodeParameterDeclarationExpression>(parameters).ToArray());
-						type.BaseConstructorArgs.AddRange(Extensions.Cast<CodeExpression>(superArgs).ToArray());
-						type.ChainedConstructorArgs.AddRange(Extensions.Cast<CodeExpression>(chainArgs).ToArray());
-						type.Statements.AddRange(Extensions.Cast<CodeStatement>(statements).ToArray());
-						return Node.Wrap(type);
+						constructor.CustomAttributes.AddRange(Extensions.Cast<CodeAttributeDeclaration>(attributes).ToArray());
+						constructor.Parameters.AddRange(Extensions.Cast<CodeParameterDeclarationExpression>(parameters).ToArray());
+						constructor.BaseConstructorArgs.AddRange(Extensions.Cast<CodeExpression>(superArgs).ToArray());
+						constructor.ChainedConstructorArgs.AddRange(Extensions.Cast<CodeExpression>(chainArgs).ToArray());
+						constructor.Statements.AddRange(Extensions.Cast<CodeStatement>(statements).ToArray());
+						return Node.Wrap(constructor);
 					})
 				), context, stream);
 		}
@@ -890,8 +890,8 @@ namespace MetaSharp.Transformation.Lang
 						var name = (string)Node.Unwrap(scope.Variables["n"]);
 
 						var retval = new Nodes();
-						var pri = "__" + name;
-						retval.Add(new Ast.Field(type, pri));
+						var fieldName = "__" + name;
+						retval.Add(new Ast.Field(type, fieldName));
 
 						var property = new Ast.Property();
 
@@ -907,8 +907,8 @@ namespace MetaSharp.Transformation.Lang
 						property.Type = type;
 						property.Name = name;
 
-						property.GetStatements.Add(new Ast.ReturnStatement(new Ast.ReferenceExpression(pri)));
-						property.SetStatements.Add(new Ast.AssignStatement(new Ast.ReferenceExpression(pri), new Ast.PropertySetValueReferenceExpression()));
+						property.GetStatements.Add(new Ast.ReturnStatement(new Ast.ReferenceExpression(fieldName)));
+						property.SetStatements.Add(new Ast.AssignStatement(new Ast.ReferenceExpression(fieldName), new Ast.PropertySetValueReferenceExpression()));
 						retval.Add(property);
 						return Node.Wrap(retval);
 					})
@@ -1542,21 +1542,21 @@ namespace MetaSharp.Transformation.Lang
 						var catches = Node.Unwrap(scope.Variables["catches"]);
 						var catchesWithoutParameters = Node.Unwrap(scope.Variables["catchesWithoutParameters"]);
 						var finallyStatements = Node.Unwrap(scope.Variables["finallyStatements"]);
-						var cc = new List<CodeCatchClause>();
+						var catchClauses = new List<CodeCatchClause>();
 
 						foreach (IEnumerable catchCollection in (IEnumerable)catches)
 						{
-							cc.AddRange(catchCollection.Cast<CodeCatchClause>());
+							catchClauses.AddRange(catchCollection.Cast<CodeCatchClause>());
 						}
 
 						foreach (CodeCatchClause catchClause in (IEnumerable)catchesWithoutParameters)
 						{
-							cc.Add(catchClause);
+							catchClauses.Add(catchClause);
 						}
 
-						var tc = new Ast.TryCatchFinallyStatement(Extensions.Cast<CodeStatement>(statements).ToArray(),
-							cc.ToArray(), Extensions.Cast<CodeStatement>(finallyStatements).ToArray());
-						return Node.Wrap(tc);
+						var statement = new Ast.TryCatchFinallyStatement(Extensions.Cast<CodeStatement>(statements).ToArray(),
+							catchClauses.ToArray(), Extensions.Cast<CodeStatement>(finallyStatements).ToArray());
+						return Node.Wrap(statement);
 					})
 				), context, stream);
 		}
@@ -2174,9 +2174,9 @@ namespace MetaSharp.Transformation.Lang
 						}
 						else
 						{
-							var nh = n.Replace("0x", "");
+							var hex = n.Replace("0x", "");
 
-							if (Int32.TryParse(nh, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
+							if (Int32.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
 							{
 								return Node.Wrap(new Ast.PrimitiveExpression(value));
 							}
